@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Volume steps ordered from silent to loudest.
+/// </summary>
+public enum SoundLevel {
+	Mute,
+	Low,
+	Medium,
+	High
+}
