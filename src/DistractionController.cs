@@ -1,6 +1,26 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public enum DistractionState {
+	None,
+	Idle,
+	Anticipation,
+	ReturnToIdle,
+	Distract,
+	LookingAtFront,
+	StopLookingAtFront
+}
+
+/// <summary>
+/// Timer phases for the distraction schedule, separate from the animation state.
+/// </summary>
+public enum DistractionTimerState {
+	None,
+	Idle,
+	Paused,
+	WaitingForDistraction
+}
+
 /// <summary>
 /// Runs the repeating cycle of waiting for a random delay, then triggering a batch of distractions.
 /// </summary>
