@@ -68,6 +68,8 @@ public class Distraction : MonoBehaviour {
 			distractionLWF.PlayAnimation (GetAnimationString(DistractionAnimation.DistractionToIdle), LWFAnimationClipType.PlayOnce);
 		} else if (animation == GetAnimationString(DistractionAnimation.DistractionToIdle)) {
 			ChangeState (DistractionState.Idle);
+		} else if (animation == GetAnimationString(DistractionAnimation.AnticipateToIdle)) {
+			ChangeState (DistractionState.Idle);
 		} else if (animation == GetAnimationString(DistractionAnimation.PayingAttentionStart)) {
 			distractionLWF.PlayAnimation (GetAnimationString(DistractionAnimation.PayingAttentionLoop), LWFAnimationClipType.Loop);
 		} else if (animation == GetAnimationString(DistractionAnimation.PayingAttentionEnd)) {
