@@ -408,9 +408,8 @@ public class GHTool : MonoBehaviour
 	{
 		TimeSpan t = TimeSpan.FromSeconds(iTime);
 		string answer;
-		// This checks Hours rather than TotalHours, so 25 hours reads as under one hour. For
-		// example, 3725 seconds gives "01:02m" and 125 seconds gives "02:05s".
-		if(t.Hours < 1)
+		// For example, 3725 seconds gives "01:02m" and 125 seconds gives "02:05s".
+		if(t.TotalHours < 1)
 			answer = string.Format("{0:00}:{1:00}", t.Minutes, t.Seconds)+"s";
 		else
 			answer = string.Format("{0:00}:{1:00}", (int)t.TotalHours, t.Minutes)+"m";
