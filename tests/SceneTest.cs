@@ -47,7 +47,12 @@ public abstract class SceneTest : IDisposable
         return sprite.currentAnimationClip == null ? null : sprite.currentAnimationClip.animInfo.animation;
     }
 
-    protected static string Logged(Action action)
+}
+
+public static class Log
+{
+    /// <summary>What the action prints, where Debug writes.</summary>
+    public static string Of(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
