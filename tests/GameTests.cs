@@ -14,6 +14,13 @@ public class GameTests : SceneTest
 
     float Hand() { return room.clockHand.localEulerAngles.z; }
 
+    void AssertClips(string teacher, string classmates, string chris)
+    {
+        Assert.Equal(teacher, Clip(room.teacherSprite));
+        Assert.Equal(Classmates(classmates), ClassmateClips());
+        Assert.Equal(chris + "_Chris", Clip(room.opponentSprite));
+    }
+
     bool PanelShows() { return room.PanelButton() != null; }
 
     // Eats on the button whenever the teacher is not turned, until the round is over.
@@ -48,9 +55,7 @@ public class GameTests : SceneTest
         Assert.False(PanelShows());
         Assert.Equal("1", room.levelText.text);
         Assert.Equal("0", room.playerScoreText.text);
-        Assert.Equal("WriteHigh", Clip(room.teacherSprite));
-        Assert.Equal("EatLoop_Chris", Clip(room.opponentSprite));
-        Assert.Equal(Classmates("IdleLoop"), ClassmateClips());
+        AssertClips("WriteHigh", "IdleLoop", "EatLoop");
     }
 
     [Fact]
@@ -148,22 +153,15 @@ public class GameTests : SceneTest
         Run(1);
         float hand = Hand();
         room.teacher.TurnAround();
-        Assert.Equal("MonitoringStart", Clip(room.teacherSprite));
-        Assert.Equal(Classmates("PayingAttentionStart"), ClassmateClips());
-        Assert.Equal("PayingAttentionStart_Chris", Clip(room.opponentSprite));
+        AssertClips("MonitoringStart", "PayingAttentionStart", "PayingAttentionStart");
         Run(0.5f);
-        Assert.Equal("MonitoringLoop", Clip(room.teacherSprite));
-        Assert.Equal(Classmates("PayingAttentionLoop"), ClassmateClips());
-        Assert.Equal("PayingAttentionLoop_Chris", Clip(room.opponentSprite));
+        AssertClips("MonitoringLoop", "PayingAttentionLoop", "PayingAttentionLoop");
         Assert.Equal(hand, Hand());
 
         RunUntil(() => room.teacher.CurrentState == TeacherState.Writing, 0.6f);
-        Assert.Equal(Classmates("PayingAttentionEnd"), ClassmateClips());
-        Assert.Equal("PayingAttentionEnd_Chris", Clip(room.opponentSprite));
+        AssertClips("MonitoringLoop", "PayingAttentionEnd", "PayingAttentionEnd");
         Run(0.5f);
-        Assert.Equal("WriteHigh", Clip(room.teacherSprite));
-        Assert.Equal(Classmates("IdleLoop"), ClassmateClips());
-        Assert.Equal("EatLoop_Chris", Clip(room.opponentSprite));
+        AssertClips("WriteHigh", "IdleLoop", "EatLoop");
         Assert.True(Hand() < hand);
     }
 
@@ -223,16 +221,13 @@ public class GameTests : SceneTest
         string chris = room.opponentScoreText.text;
         float hand = Hand();
         Run(9);
-        Assert.Equal("WaitToStart", Clip(room.teacherSprite));
-        Assert.Equal("IdleLoop_Chris", Clip(room.opponentSprite));
+        AssertClips("WaitToStart", "IdleLoop", "IdleLoop");
         Assert.Equal(chris, room.opponentScoreText.text);
         Assert.Equal(hand, Hand());
-        Assert.Equal(Classmates("IdleLoop"), ClassmateClips());
 
         room.round.ResumeRound();
         Run(0.5f);
-        Assert.Equal("WriteHigh", Clip(room.teacherSprite));
-        Assert.Equal("EatLoop_Chris", Clip(room.opponentSprite));
+        AssertClips("WriteHigh", "IdleLoop", "EatLoop");
         Assert.NotEqual(chris, room.opponentScoreText.text);
         Assert.True(Hand() < hand);
     }
