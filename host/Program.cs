@@ -61,8 +61,9 @@ public static class Program
                         break;
                     case '\r':
                     case '\n':
-                        if (room.PanelButton() != null)
-                            room.PanelButton().onClick.Invoke();
+                        UnityEngine.UI.Button panelButton = room.PanelButton();
+                        if (panelButton != null)
+                            panelButton.onClick.Invoke();
                         break;
                     case 'p':
                         if (room.round.CurrentState == RoundState.InRound)
