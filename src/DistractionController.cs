@@ -39,6 +39,8 @@ public class DistractionController : Singleton<DistractionController> {
 
 	private float distractionTimer = 0;
 
+	private int pauseCount = 0;
+
 	private List<int> selectionList = new List<int>();
 
 	private int distractionsToFire = 2;
@@ -81,13 +83,17 @@ public class DistractionController : Singleton<DistractionController> {
 	}
 
 	public void PauseRound () {
-		ChangeState (DistractionTimerState.Paused);
+		if (pauseCount++ == 0) {
+			ChangeState (DistractionTimerState.Paused);
+		}
 	}
 
 	public void ResumeRound () {
-		// This only restores the state from one change back, so calling PauseRound twice loses the
-		// state from before the pause.
-		ChangeState (lastTimerState);
+		// The teacher's walk back and the round's pause can overlap, so the timer only runs again
+		// once every PauseRound has had its ResumeRound.
+		if (--pauseCount == 0) {
+			ChangeState (lastTimerState);
+		}
 	}
 
 	public void EndRound () {
@@ -102,6 +108,7 @@ public class DistractionController : Singleton<DistractionController> {
 		ChangeState (DistractionTimerState.Idle);
 
 		distractionTimer = 0;
+		pauseCount = 0;
 	}
 
 	public void IncreaseDifficulty (int amount = 1) {

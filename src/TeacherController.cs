@@ -29,6 +29,7 @@ public class TeacherController : Singleton<TeacherController> {
 	public float currentReturnTime = 1.0f;
 	TeacherState state = TeacherState.Paused;
 	TeacherState lastState;
+	TeacherState lastStateBeforePause;
 
 	float perRowTime;
 	int currentRow;
@@ -207,11 +208,13 @@ public class TeacherController : Singleton<TeacherController> {
 	}
 
 	public void Pause() {
+		lastStateBeforePause = lastState;
 		ChangeState(TeacherState.Paused);
 	}
 
 	public void Resume() {
 		ChangeState(lastState);
+		lastState = lastStateBeforePause;
 	}
 
 	/// <summary>
@@ -231,7 +234,8 @@ public class TeacherController : Singleton<TeacherController> {
 	}
 
 	/// <summary>
-	/// lastState is always overwritten, so Resume after two Pause calls returns to Paused.
+	/// lastState is what the end of a turn or a pause returns to; Resume puts back the one from
+	/// before the pause, so a turn paused midway still ends in writing or walking.
 	/// </summary>
 	void ChangeState(TeacherState newState) {
 		lastState = state;

@@ -233,6 +233,36 @@ public class GameTests : SceneTest
     }
 
     [Fact]
+    public void APauseDuringATurnEndsTheTurnAsBeforeAndTheRoundStillEnds()
+    {
+        NewGame();
+        Run(0.5f);
+        room.teacher.TurnAround();
+        Run(0.5f);
+        room.round.PauseRound();
+        Run(2);
+        room.round.ResumeRound();
+        Assert.InRange(RunUntil(() => Clip(room.teacherSprite) == "WriteHigh", 1), 0.45f, 0.55f);
+        RunUntil(PanelShows, 25);
+        Assert.True(room.panels.losePanel.activeSelf);
+    }
+
+    [Fact]
+    public void APauseDuringTheWalkBackKeepsTheDistractionsPausedUntilTheWalkEndsOnly()
+    {
+        NewGame();
+        RunUntil(() => Clip(room.teacherSprite) == "WalkBack", 7);
+        room.round.PauseRound();
+        Run(1);
+        room.round.ResumeRound();
+        FieldInfo timer = typeof(DistractionController).GetField("timerState", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.Equal(DistractionTimerState.Paused, timer.GetValue(room.distractions));
+        RunUntil(() => Clip(room.teacherSprite) == "WriteMed", 1.1f);
+        Assert.Equal(DistractionTimerState.WaitingForDistraction, timer.GetValue(room.distractions));
+        RunUntil(() => ClassmateClips().Any(clip => clip.StartsWith("Anticipate")), 8);
+    }
+
+    [Fact]
     public void TheLeaderBorderShowsForWhoeverLeadsAndNeitherOnATie()
     {
         Assert.False(room.playerBorder.activeSelf || room.opponentBorder.activeSelf);
