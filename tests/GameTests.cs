@@ -14,6 +14,8 @@ public class GameTests : SceneTest
 
     float Hand() { return room.clockHand.localEulerAngles.z; }
 
+    object DistractionTimer() { return typeof(DistractionController).GetField("timerState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(room.distractions); }
+
     void AssertClips(string teacher, string classmates, string chris)
     {
         Assert.Equal(teacher, Clip(room.teacherSprite));
@@ -90,8 +92,7 @@ public class GameTests : SceneTest
 
         RunUntil(() => Clip(room.teacherSprite) == "WalkBack", 3.5f);
         Assert.InRange(room.blockers[0].offsetMin.x, 790, 800);
-        object timer = typeof(DistractionController).GetField("timerState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(room.distractions);
-        Assert.Equal(DistractionTimerState.Paused, timer);
+        Assert.Equal(DistractionTimerState.Paused, DistractionTimer());
         Assert.InRange(RunUntil(() => Clip(room.teacherSprite) == "WriteMed", 1.2f), 0.9f, 1.1f);
 
         RunUntil(() => Clip(room.teacherSprite) == "WriteLow", 15);
@@ -255,10 +256,9 @@ public class GameTests : SceneTest
         room.round.PauseRound();
         Run(1);
         room.round.ResumeRound();
-        FieldInfo timer = typeof(DistractionController).GetField("timerState", BindingFlags.NonPublic | BindingFlags.Instance);
-        Assert.Equal(DistractionTimerState.Paused, timer.GetValue(room.distractions));
+        Assert.Equal(DistractionTimerState.Paused, DistractionTimer());
         RunUntil(() => Clip(room.teacherSprite) == "WriteMed", 1.1f);
-        Assert.Equal(DistractionTimerState.WaitingForDistraction, timer.GetValue(room.distractions));
+        Assert.Equal(DistractionTimerState.WaitingForDistraction, DistractionTimer());
         RunUntil(() => ClassmateClips().Any(clip => clip.StartsWith("Anticipate")), 8);
     }
 
