@@ -34,7 +34,7 @@ public class GHTool : MonoBehaviour
 				else if (arInput[i].Substring(0,1).Equals("\"")) 
 				{
 					//check to see if we just have an empty string wrapped in quotes
-					if(arInput[i].Substring(arInput[i].Length-1,1) == "\"" )
+					if(arInput[i].Length > 1 && arInput[i].Substring(arInput[i].Length-1,1) == "\"" )
 					{
 						tmpStr = arInput[i].Substring(1,arInput[i].Length-2);
 					}
@@ -51,10 +51,10 @@ public class GHTool : MonoBehaviour
 			} 
 			else 
 			{
-				//empty strings cause the cast array to blow up
+				//an empty string is a comma inside the quotes
 				if(arInput[i].Equals(string.Empty))
 				{
-					continue;
+					tmpStr += ",";
 				}
 				else if (arInput[i].Substring(arInput[i].Length-1,1) == "\"") 
 				{
@@ -158,7 +158,7 @@ public class GHTool : MonoBehaviour
 		try  
 		{
 			if (typeof(T).IsEnum)
-				converted = GetEnum<T>(obj.ToString()); 
+				converted = (T) Enum.Parse(typeof(T), obj.ToString()); 
 			else 
 				converted = (T) Convert.ChangeType(obj, typeof(T));
 		}  
@@ -181,7 +181,7 @@ public class GHTool : MonoBehaviour
 			// Entries that fail are logged and skipped. A duplicate converted key makes Add throw.
 			if(!TryConvert<TKey>(kvp.Key,out key) || !TryConvert<TValue>(kvp.Value,out value))
 			{
-				Debug.LogError("ConvertJSONDict failed at entry: [" + kvp.Key + ": " + kvp.Value.ToString() + "]");
+				Debug.LogError("ConvertJSONDict failed at entry: [" + kvp.Key + ": " + kvp.Value + "]");
 				continue;
 			}
 			dataDict.Add(key,value);
@@ -339,7 +339,7 @@ public class GHTool : MonoBehaviour
 		for(int i=0; i<strs.Length; i++)
 		{
 			double d = 0;
-			double.TryParse(strs[i],out d);
+			double.TryParse(strs[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d);
 			outputList.Add(d);
 		}
 		return outputList;
@@ -421,12 +421,12 @@ public class GHTool : MonoBehaviour
 	{
 		TimeSpan t = TimeSpan.FromSeconds(iTime);
 		string answer;
-		// For example, 3900 seconds gives "1h5m", 3600 gives "1h", and 300 gives "5m".
-		if(t.Hours < 1)
+		// For example, 3900 seconds gives "1h5m", 3600 gives "1h", 90000 gives "25h", and 300 gives "5m".
+		if(t.TotalHours < 1)
 			answer = string.Format("{0}m", t.Minutes);
 		else
 		{
-			answer = string.Format("{0}h", t.Hours);
+			answer = string.Format("{0}h", (int)t.TotalHours);
 			if(t.Minutes > 0)
 				answer += string.Format("{0}m", t.Minutes);
 		}
@@ -473,7 +473,7 @@ public class GHTool : MonoBehaviour
 	{
 		bool isPM = false;
 		int hours = iTimeSpan.Hours;
-		// 12 stays as 12 with pm, and hour 0 shows as "00" with am.
+		// 12 stays as 12 with pm, and hour 0 shows as 12 with am.
 		if (hours >= 12)
 		{
 			isPM = true;
@@ -481,6 +481,10 @@ public class GHTool : MonoBehaviour
 		if (hours >= 13)
 		{
 			hours -= 12; 
+		}
+		if (hours == 0)
+		{
+			hours = 12;
 		}
 		string retVal = string.Format("{0:00}:{1:00}", hours, iTimeSpan.Minutes);
 		if(isPM)
@@ -587,10 +591,10 @@ public class GHTool : MonoBehaviour
 		List<T> outputList = new List<T>();
 		if(JSONString != null && JSONString.Length > 0)
 		{
-			// A non-array JSON string makes array null, which throws on Count. Items that fail to
-			// convert are added as default(T).
+			// A JSON string that is not an array gives an empty list. Items that fail to convert are
+			// added as default(T).
 			List<object> array = Json.Deserialize(JSONString) as List<object>;
-			for (int i = 0; i < array.Count; i++)
+			for (int i = 0; array != null && i < array.Count; i++)
 			{
 				T result;
 				TryConvert(array[i], out result);
@@ -621,11 +625,12 @@ public class GHTool : MonoBehaviour
 		}
 
 		string[] versions = appVersion.Split('.');
-		if(versions.Length >= 2)
+		int major, minor;
+		if(versions.Length >= 2 && int.TryParse(versions[0], out major) && int.TryParse(versions[1], out minor))
 		{
-			// Only the first two parts count, parsed culture-invariant, for example "2.10.3" gives
-			// 2.1, so "2.10" and "2.1" compare as equal.
-			majorVersion = double.Parse(versions[0] + "." + versions[1], System.Globalization.CultureInfo.InvariantCulture);
+			// Only the first two parts count, the minor one in thousandths, for example "2.10.3"
+			// gives 2.010, above "2.9" at 2.009. A part that is not a number gives 0.
+			majorVersion = major + minor / 1000.0;
 		}
 			
 		return majorVersion;
@@ -639,6 +644,7 @@ public class GHTool : MonoBehaviour
 		if(strTA == null)
 		{
 			Debug.LogError("Can't load AsianStringInfo.txt");
+			return;
 		}
 		string text = strTA.text;
 		
@@ -669,6 +675,7 @@ public class GHTool : MonoBehaviour
 		if(strTA == null)
 		{
 			Debug.LogError("Can't load KoreanInfo.txt");
+			return;
 		}
 		text = strTA.text;
 		
@@ -697,6 +704,7 @@ public class GHTool : MonoBehaviour
 		if(strTA == null)
 		{
 			Debug.LogError("Can't load RussianInfo.txt");
+			return;
 		}
 		text = strTA.text;
 		

@@ -66,6 +66,9 @@ public class LWFSprite : LWFObject
     /* PROTECTED MEMBERS */
     protected static Dictionary<string, Dictionary<int, Vector3>> allTrackedRotations = new Dictionary<string, Dictionary<int, Vector3>>();
 
+    /* PROTECTED MEMBERS */
+    protected static HashSet<string> allAdditionalColors = new HashSet<string>();
+
     #endregion
 
     #region PROPERTIES
@@ -391,7 +394,7 @@ public class LWFSprite : LWFObject
     }
     /// <summary>
     /// Parses the animation flag text into a table shared by every sprite with the same id; once an
-    /// id is stored, later calls return without parsing again.
+    /// id is stored, later calls only take its additional color flag and return without parsing again.
     /// </summary>
     public virtual void LoadAnimationInfo(TextAsset data)
     {
@@ -404,7 +407,11 @@ public class LWFSprite : LWFObject
         string id = GetAnimationID();
 
         if (allAnimations.ContainsKey(id))
+        {
+            if (allAdditionalColors.Contains(id))
+                useAdditionalColor = true;
             return;
+        }
 
         /* Create a dictionary to hold the animation name and its details */
         allAnimations[id] = new Dictionary<string, LWFAnimationInfo>();
@@ -436,6 +443,7 @@ public class LWFSprite : LWFObject
             {
                 // This row only sets the flag; it does not become an animation.
                 useAdditionalColor = true;                            
+                allAdditionalColors.Add(id);
             }
             else
             {

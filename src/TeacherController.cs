@@ -189,6 +189,7 @@ public class TeacherController : Singleton<TeacherController> {
 		ChangeState(TeacherState.Paused);
 		currentRoundTimer = totalRoundSeconds;
 		currentTurnTimer = 0;
+		currentAnticipationTimer = 0;
 		lastFrameRow = 0;
 		foreach(RectTransform blocker in blockers) {
 			Vector2 pos = new Vector2(blockerLeft, blocker.offsetMin.y);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -22,6 +23,7 @@ public class GHToolTests : IDisposable
         Assert.Equal(new[] { "a", "", "b", null }, GHTool.ParseRow("a,,b").Take(4));
         Assert.Equal(new[] { "", "c", null }, GHTool.ParseRow("\"\",c").Take(3));
         Assert.Equal(new[] { "a", null }, GHTool.ParseRow("a,\"b,c").Take(2));
+        Assert.Equal(new[] { ",b", null }, GHTool.ParseRow("\",b\"").Take(2));
     }
 
     [Fact]
@@ -70,6 +72,13 @@ public class GHToolTests : IDisposable
         Assert.Equal(new List<int> { 0, 2, 0 }, GHTool.ConvertToIntList(items));
         Assert.Equal(new List<bool> { false, false, true }, GHTool.ConvertToBoolList(items));
         Assert.Equal(new List<double> { 1.5, 0, 3 }, GHTool.ParseStringToListDouble("1.5,x,3"));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo commaDecimals = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        commaDecimals.NumberFormat.NumberDecimalSeparator = ",";
+        commaDecimals.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = commaDecimals;
+        try { Assert.Equal(new List<double> { 1.5, 0.25 }, GHTool.ParseStringToListDouble("1.5,0.25")); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal(new List<int> { 4, 0 }, GHTool.ParseStringToListInt("4,y"));
     }
 
@@ -81,6 +90,9 @@ public class GHToolTests : IDisposable
         Assert.False(GHTool.TryConvert<int>(null, out number));
         Dictionary<string, object> data = new Dictionary<string, object> { { "name", "Ann" }, { "none", null } };
         Assert.Equal(7, GHTool.GetValueOrDefault("name", data, 7));
+        Move move;
+        Assert.False(GHTool.TryConvert("Fly", out move));
+        Assert.Equal(Move.Walk, GHTool.GetValueOrDefault("name", data, Move.Walk));
         Assert.Equal(0, GHTool.GetValueOrEmpty<int>("none", data));
         Assert.Equal(new List<int> { 1, 0 }, GHTool.ParseJsonToList<int>("[1, \"x\"]"));
 
@@ -88,6 +100,7 @@ public class GHToolTests : IDisposable
         string log = Log.Of(() => converted = GHTool.ConvertJSONDict<int, string>(new Dictionary<string, object> { { "x", "a" }, { "2", "b" } }));
         Assert.Contains("ConvertJSONDict failed at entry: [x: a]", log);
         Assert.Equal(new Dictionary<int, string> { { 2, "b" } }, converted);
+        Assert.Contains("ConvertJSONDict failed at entry: [n: ]", Log.Of(() => Assert.Empty(GHTool.ConvertJSONDict<string, int>(new Dictionary<string, object> { { "n", null } }))));
         Assert.Contains("Key does not exist in Dictionary data:age", Log.Of(() => Assert.Equal("", GHTool.GetStringFromDict("age", data))));
         Assert.Contains("Dictionary data is null for age", Log.Of(() => Assert.Equal(0f, GHTool.GetFloatFromDict("age", null))));
     }
@@ -116,7 +129,7 @@ public class GHToolTests : IDisposable
         Assert.Equal("24:00m", GHTool.ShowTimeIn_HHMM_AND_MMSS(86400));
         Assert.Equal("48:30m", GHTool.ShowTimeIn_HHMM_AND_MMSS(48.5f * 3600));
         Assert.Equal("12:00pm", GHTool.ShowTimeSpanHoursMinutesAMPM(new TimeSpan(12, 0, 0)));
-        Assert.Equal("00:15am", GHTool.ShowTimeSpanHoursMinutesAMPM(new TimeSpan(0, 15, 0)));
+        Assert.Equal("12:15am", GHTool.ShowTimeSpanHoursMinutesAMPM(new TimeSpan(0, 15, 0)));
     }
 
     [Fact]
@@ -144,8 +157,9 @@ public class GHToolTests : IDisposable
     [Fact]
     public void MajorVersionsAndColoursWithAlpha()
     {
-        Assert.Equal(2.1, GHTool.GetMajorAppVersion("2.10.3"));
-        Assert.Equal(3.5, GHTool.GetMajorAppVersion("3.5"));
+        Assert.True(GHTool.GetMajorAppVersion("2.10.3") > GHTool.GetMajorAppVersion("2.9"));
+        Assert.True(GHTool.GetMajorAppVersion("2.9") > GHTool.GetMajorAppVersion("2.1"));
+        Assert.Equal(0, GHTool.GetMajorAppVersion("2.x"));
         Assert.Equal(0, GHTool.GetMajorAppVersion("7"));
         Assert.Equal(0, GHTool.GetMajorAppVersion(null));
         Color faded = GHTool.getColorWithAlpha(new Color(0.1f, 0.2f, 0.3f, 1), 0.5f);

@@ -60,6 +60,7 @@ public class LWFSpriteTests : IDisposable
         Assert.Equal("turn", Assert.Single(spin.eventList).eventID);
         Assert.Equal(3, spin.eventList[0].eventStart);
         Assert.True(first.useAdditionalColor);
+        Assert.True(second.useAdditionalColor);
         Assert.Same(spin, second.GetLWFAnimationInfo("Spin"));
 
         first.PlayAnimation("Spin", LWFAnimationClipType.Loop);
