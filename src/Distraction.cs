@@ -64,7 +64,7 @@ public class Distraction : MonoBehaviour {
 		} else if (animation == GetAnimationString(DistractionAnimation.Distraction)) {
 			// The teacher turns around only after the real distraction clip has finished, and then
 			// 0.4 seconds later.
-			Singleton<TeacherController>.instance.TurnAroundIn (0.4f);
+			Singleton<TeacherController>.instance.TurnAroundIn (TeacherController.TeacherTurnAroundDelay);
 			distractionLWF.PlayAnimation (GetAnimationString(DistractionAnimation.DistractionToIdle), LWFAnimationClipType.PlayOnce);
 		} else if (animation == GetAnimationString(DistractionAnimation.DistractionToIdle)) {
 			ChangeState (DistractionState.Idle);

@@ -158,7 +158,7 @@ public class OpponentController : Singleton<OpponentController> {
     void OnAnimationComplete (string animation) {
         if (animation == GetAnimationString(PlayerAnimation.Distraction)) {
             // A real distraction makes the teacher turn around 0.4 seconds later.
-            TeacherController.instance.TurnAroundIn(0.4f);
+            TeacherController.instance.TurnAroundIn(TeacherController.TeacherTurnAroundDelay);
             ChangeState(PlayerState.Eating);
         }
         else if (animation == GetAnimationString(PlayerAnimation.PayingAttentionStart)) {
