@@ -21,8 +21,8 @@ public class LWFAsset
             T result;
             result = default(T);
 
-            string path = assetPath.Substring(assetPath.LastIndexOf("Resources/"));
-            path = path.Replace("Resources/", string.Empty);
+            string path = assetPath.Substring(assetPath.LastIndexOf(GHConst.RESOURCES));
+            path = path.Replace(GHConst.RESOURCES, string.Empty);
             path = path.Remove(path.LastIndexOf('.'));
 
             object asset = Resources.Load(path);
