@@ -195,15 +195,15 @@ public class GHTool : MonoBehaviour
 		//will return the default value if value not there 
 		T requiredValue = valueIfNotFound;
 
-		object defaultValue;
+		object foundValue;
 					
 		if(iDictionary != null)
 		{
-			if(iDictionary.TryGetValue(key, out defaultValue))
+			if(iDictionary.TryGetValue(key, out foundValue))
 			{
 				// When conversion fails, requiredValue has been overwritten, so the code falls
 				// through to return valueIfNotFound.
-				if(TryConvert<T>(defaultValue,out requiredValue))
+				if(TryConvert<T>(foundValue,out requiredValue))
 				{
 					//returning when key is present and conversion is also succesfull
 					return requiredValue;
@@ -222,12 +222,12 @@ public class GHTool : MonoBehaviour
 		//will return the default new() value if value not there 
 		T requiredValue;
 
-		object defaultValue;
+		object foundValue;
 
 		if(iDictionary != null)
 		{
 			// A null value is rejected even when TryConvert accepts it.
-			if(iDictionary.TryGetValue(key, out defaultValue) && TryConvert<T>(defaultValue,out requiredValue) && defaultValue != null)
+			if(iDictionary.TryGetValue(key, out foundValue) && TryConvert<T>(foundValue,out requiredValue) && foundValue != null)
 			{
 				//return when key is there and conversion is solid
 				return requiredValue;
@@ -554,20 +554,18 @@ public class GHTool : MonoBehaviour
 		   && iBracketString != null 
 		   && iReplaceBy != null)
 		{
-			string s1 = string.Empty;
 			// Only the first occurrence is replaced, for example ("a{x}b{x}", "{x}", "1") gives
 			// "a1b{x}".
-			int iBracketEnd = iOriginalString.IndexOf(iBracketString);
-			int iBracketStart = iBracketEnd+iBracketString.Length;
+			int iBracketStart = iOriginalString.IndexOf(iBracketString);
+			int iBracketEnd = iBracketStart+iBracketString.Length;
 			
-			if(iBracketEnd < 0)
+			if(iBracketStart < 0)
 				return iOriginalString;
 
-			string s2 = iOriginalString.Substring(0, iBracketEnd);
-			string s3 = iOriginalString.Substring(iBracketStart);
+			string textBefore = iOriginalString.Substring(0, iBracketStart);
+			string textAfter = iOriginalString.Substring(iBracketEnd);
 
-			s1 = s2 + iReplaceBy + s3;
-			return s1;
+			return textBefore + iReplaceBy + textAfter;
 		}
 		return iOriginalString;
 	}
