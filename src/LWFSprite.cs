@@ -370,17 +370,17 @@ public class LWFSprite : LWFObject
 
         // The LWF loader asks for data by file name; these closures return the assets already
         // loaded and ignore that name.
-        Func<string, byte[]> m_lwfDataLoader = delegate(string filename)
+        Func<string, byte[]> lwfDataLoader = delegate(string filename)
         {
             return bytesFile.bytes;
         };
 
-        Func<string, Texture2D>m_textureLoader = delegate(string filename)
+        Func<string, Texture2D>textureLoader = delegate(string filename)
         {
                 return texture;
         };
 
-        Load(animationBytesAsset.assetPath, animationTextureAsset.assetPath, string.Empty, 0f, 0.00001f, 0, null, null, true, useAdditionalColor, null, null, null, m_lwfDataLoader, m_textureLoader, null, "LWF");
+        Load(animationBytesAsset.assetPath, animationTextureAsset.assetPath, string.Empty, 0f, 0.00001f, 0, null, null, true, useAdditionalColor, null, null, null, lwfDataLoader, textureLoader, null, "LWF");
         lwf.FitForHeight(1);
     }
 
