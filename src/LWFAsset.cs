@@ -18,8 +18,7 @@ public class LWFAsset
     {
         if (string.IsNullOrEmpty(assetBundleName))
         {
-            T result;
-            result = default(T);
+            T result = default(T);
 
             string path = assetPath.Substring(assetPath.LastIndexOf(GHConst.RESOURCES));
             path = path.Replace(GHConst.RESOURCES, string.Empty);

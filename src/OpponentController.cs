@@ -46,7 +46,7 @@ public class OpponentController : Singleton<OpponentController> {
                 {
                     // The opponent only speeds up when it trails by more than 10; trailing by 20
                     // halves the interval.
-                    float speedUp = (float)countDiff / 10.0f;
+                    float speedUp = countDiff / 10.0f;
 
                     if (speedUp > 1.0f)
                         nextEatTimer = nextEatTimer / speedUp;
@@ -187,6 +187,6 @@ public class OpponentController : Singleton<OpponentController> {
 
     string GetAnimationString (PlayerAnimation animation) {
         // Animation names must carry the "_Chris" suffix, for example "EatLoop_Chris".
-        return animation.ToString() + "_" + "Chris";
+        return animation.ToString() + "_Chris";
     }
 }
