@@ -133,7 +133,7 @@ public class DistractionController : Singleton<DistractionController> {
 	private void TriggerDistractions (int amount) {
 		bool shouldDistract = true;
 
-		bool specialDistraction = false;
+		bool realDistractionPicked = false;
 
 		// With a 15% chance, every student in the batch fakes.
 		if (Random.value < chanceForNoDistraction) {
@@ -164,11 +164,11 @@ public class DistractionController : Singleton<DistractionController> {
 					if (randomStudent != null) {
 						// Only the first student picked acts out for real. The rest fake, so at
 						// most one real distraction happens per batch.
-						bool shouldThisObjectDistract = shouldDistract && !specialDistraction;
+						bool shouldThisObjectDistract = shouldDistract && !realDistractionPicked;
 						randomStudent.TriggerDistraction(!shouldThisObjectDistract);
 
 						if (shouldThisObjectDistract) {
-							specialDistraction = true;
+							realDistractionPicked = true;
 						}
 					}
 				}
